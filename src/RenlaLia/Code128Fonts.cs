@@ -73,6 +73,7 @@ namespace RenlaLia
             // "AB" the sum is 103 + 33 + 68 = 204, giving 101.
             int checkSumTotal = StartASubsetCheckDigitValue;
             int checkDigitMultiple = 1;
+            String outputVal = "";
 
             foreach (char c in input)
             {
@@ -84,6 +85,9 @@ namespace RenlaLia
                     return "";
                 }
                 checkSumTotal += encodedValue * checkDigitMultiple;
+                // Each value prints as the font writes it: space as 232 and a control character as its
+                // value 64-95, as in Code128Auto.
+                outputVal += (char)CheckDigit(encodedValue);
 
                 checkDigitMultiple++;
             }
@@ -91,7 +95,7 @@ namespace RenlaLia
             checkSumTotal = checkSumTotal % SymbolValueCount;
 
             return (char)StartASubsetAsciiValue +
-                    input.Replace(' ', (char)0xE8) +
+                    outputVal +
                     C128ToBars((char)checkSumTotal) +
                     (char)StopAsciiValue;
         }
@@ -350,11 +354,11 @@ namespace RenlaLia
                     }
                     else if (CountSubsetAExclusiveChars(remainingInput) == 1)
                     {
-                        // A single control character is written raw after value 98 and weighted
-                        // with its A value, while the subset stays B.
+                        // A single control character is written as its A value after value 98,
+                        // while the subset stays B.
                         result += 'æ';
                         checkSumTotal += FNC4SubsetAsciiValue * (result.Length - 1);
-                        result += remainingInput[0];
+                        result += (char)CheckDigit(remainingInput[0] + 64);
                         checkSumTotal += EncodeCharInA(remainingInput[0]) * (result.Length - 1);
                         index++;
                     }
