@@ -211,7 +211,7 @@ namespace RenlaLia
         /// <summary>
         /// Turns a string value into a CODE128-encoded string for use with a font.
         /// The code calls out a dynamic switcher that matches what Ascii values are required.
-        /// This method uses all ASCII 0-127 values automatically, according to requirements.
+        /// This method uses all ASCII 0-126 values automatically, according to requirements.
         /// </summary>
         /// <param name="input">The string value to be encoded</param>
         /// <returns>Returns a CODE128-encoded string</returns>
@@ -224,6 +224,14 @@ namespace RenlaLia
             int checkSumTotal = 0;
             // Input must not be null. Empty input still yields start B, check and stop: the sum is
             // 104, and 104 % 103 = 1, printed as char 33.
+            foreach (char c in input)
+            {
+                // A character that neither A nor B holds makes the whole result "", as in Code128A.
+                if (EncodeCharInA(c) == -1 && EncodeCharInB(c) == -1)
+                {
+                    return "";
+                }
+            }
             Subset subset = DetermineStartSubset(input);
             
             //Start character.

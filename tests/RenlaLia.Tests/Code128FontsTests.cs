@@ -43,6 +43,8 @@ namespace RenlaLia.Tests
             Assert.Equal("", Code128Fonts.Code128B("A\tB"));
             Assert.Equal("", Code128Fonts.Code128C("12a4", true));
             Assert.Equal("", Code128Fonts.Code128C("123"));
+            // Arabic-Indic digits pass char.IsDigit but not Convert.ToInt32.
+            Assert.Equal("", Code128Fonts.Code128Auto("\u0661\u0662\u0663\u0664"));
         }
 
         [Theory]
