@@ -42,10 +42,10 @@ namespace RenlaLia
         private const int CodeCSubsetAsciiValue = 231;
 
         /// <summary>
-        /// This holds a symbol value: Code128Auto writes it as 'æ' (230) and adds 98 to the
-        /// checksum.
+        /// Shift takes only the next character from the other of subsets A and B. Code128Auto
+        /// writes it as 'æ' (230) and adds 98 to the checksum.
         /// </summary>
-        private const int FNC4SubsetAsciiValue = 98;
+        private const int ShiftCheckDigitValue = 98;
         private const int StopAsciiValue = 206;
         /// <summary>
         /// The checksum modulus, which keeps check values in 0-102.
@@ -315,7 +315,7 @@ namespace RenlaLia
                         // +132 rule, so the checksum adds 98. Only the next character is taken
                         // from the B table; the subset stays A.
                         result += 'æ';
-                        checkSumTotal += FNC4SubsetAsciiValue * (result.Length - 1);
+                        checkSumTotal += ShiftCheckDigitValue * (result.Length - 1);
                         result += remainingInput[0];
                         checkSumTotal += EncodeCharInB(remainingInput[0]) * (result.Length - 1);
                         index++;
@@ -365,7 +365,7 @@ namespace RenlaLia
                         // A single control character is written as its A value after value 98,
                         // while the subset stays B.
                         result += 'æ';
-                        checkSumTotal += FNC4SubsetAsciiValue * (result.Length - 1);
+                        checkSumTotal += ShiftCheckDigitValue * (result.Length - 1);
                         result += (char)CheckDigit(remainingInput[0] + 64);
                         checkSumTotal += EncodeCharInA(remainingInput[0]) * (result.Length - 1);
                         index++;
