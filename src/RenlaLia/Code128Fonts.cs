@@ -248,12 +248,12 @@ namespace RenlaLia
                 {                    
                     // Only whole pairs are encoded in C. An odd count drops its last digit, which
                     // is encoded after a switch.
-                    int def = CountConsecutiveDigits(remainingInput);
-                    bool isEven = def % 2 == 0;
+                    int num = CountConsecutiveDigits(remainingInput);
+                    bool isEven = num % 2 == 0;
                     if (!isEven)
-                        def--;
+                        num--;
 
-                    for (int i = 0; i < def; i += 2)
+                    for (int i = 0; i < num; i += 2)
                     {
                         int intCharacter = Convert.ToInt32(remainingInput.Substring(i, 2));
 
@@ -264,18 +264,18 @@ namespace RenlaLia
                         // = 82.
                         checkSumTotal += intCharacter * (result.Length - 1);
                     }
-                    index += def;
+                    index += num;
                     if(!isEven && index < input.Length) // if isEven, the number was even -- skip this
                     {
                         // The remainder starts with the digit left over from an odd run, followed
                         // by a non-digit or by nothing. So this never picks C again, and that
                         // digit is encoded in A or B on the next pass.
-                        subset = DetermineStartSubset(remainingInput.Substring(def)); // for loop skips over last digit
+                        subset = DetermineStartSubset(remainingInput.Substring(num)); // for loop skips over last digit
                         result += (char)GetSubsetSwitchAsciiValue(subset);
                         checkSumTotal += GetSubsetSwitchCheckDigitValue(subset) * (result.Length - 1);
                         //We encode the last char in the new subset below.
                     }
-                    else if(index < input.Length && def == 0)
+                    else if(index < input.Length && num == 0)
                     {
                         // An even run that stops before the end leaves subset C set with no
                         // switch. The next pass then counts zero digits and switches here.
