@@ -389,9 +389,7 @@ namespace RenlaLia
             
             checkSumTotal = checkSumTotal % SymbolValueCount;
 
-            char checkDigit = (char)CheckDigit(checkSumTotal);
-            
-            result += checkDigit;
+            result += (char)CheckDigit(checkSumTotal);
             
             // Space has symbol value 0 in A and B, and the font prints value 0 as char 232, as
             // CheckDigit(0) does. The replacement keeps the length, so the weights already summed
